@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Ammo : Thing
+{
+    public Shot p_shot;
+}

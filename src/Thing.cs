@@ -1,0 +1,120 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.Events;
+
+public class Thing : SlotItem
+{
+    [FoldoutGroup("Thing")] public bool canStack;
+    [FoldoutGroup("Thing")] public int btnIndex;
+    [FoldoutGroup("Thing")] public Type type;
+    [FoldoutGroup("Thing")] public Grade grade;
+
+    [HideInInspector] public State state = State.Ready;
+    
+    protected StatS con;
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        con = StatStatic.Get(s.stats, StatType.Condition);
+    }
+
+    public override float GetRepairPrice(int lv)
+    {
+        return Mathf.Lerp(GetBuyPrice(lv), 0, con.c) * 0.8f;
+    }
+
+    public override SlotItem Use(Controllable _ctrl, bool _isOn, Actor _to = null, int _idx = 0)
+    {
+        if(buffRsOnUse != null)
+        {
+            for(int i = 0; i < buffRsOnUse.Count; i++)
+            {
+                print("buff on use.....");
+                var buff = (Buff)buffRsOnUse[i].buff.Clone();
+                buff.Apply(null, (Controllable)s.owner, buffRsOnUse[i], 1);
+            }
+        }
+        
+        return this;
+    }
+
+    public virtual void Hold()
+    {
+        StartCoroutine("IEnum_hold");
+    }
+
+    public virtual void OnAppliedAtBtn(Controllable _ctrl, int _btnIdx)
+    {
+
+    }
+
+    public virtual void OnClearedFromBtn(Controllable _ctrl)
+    {
+
+    }
+
+    public enum State
+    {
+        Ready, Crafting, Installing, PauseInstalling
+    }
+
+    public enum Type
+    {
+        Vulcan,
+        Missile,
+        Spread,
+        AmorPiercing,
+        Hand,
+        Pistol,
+        AutomaticRifle,
+        ManualRifle,
+        OneHandWeapon,
+        Squirt,
+        GLauncher,
+        Grenade,
+        Melee,
+        Knife,
+        Flash,
+        Rpg,
+        Bow,
+        CrossBow,
+        FpsFist,
+        FpsMelee,
+        FpsKnife,
+        FpsThrow,
+        Ammo,
+        Money,
+        RawMaterial,
+        GroundInstall,
+        WallInstall,
+        Food,
+        Liquid,
+        Container,
+        Arrow,
+        Hammer,
+        All,
+        None
+    }
+
+    [System.Serializable]
+    public class SurvivalStat
+    {
+        public bool canUseAsFuel;
+        public float fireTime = 3;
+        public float craftDuration, installDuration, liquidCapa;
+        public List<SlotItemS> tools, rawMaterials, burned;
+        public List<SlotItemS> requiredSkills;
+        public List<StatS> requiredStats;
+    }
+
+    [System.Serializable]
+    public class InitDataPickup
+    {
+        public float mass;
+    }
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class UiMark_racing : UiMark {
+    protected override void Update() {
+        var worldPos = targetTr.position + Vector3.up * markOffsetY;
+        var screenPos = cam.WorldToScreenPoint(worldPos);
+        // Converts screen pixels to offsets from the centre and clamps them to 90% of the half
+        // width and height, so the mark stays pinned inside the screen edge.
+        var x = Mathf.Clamp((screenPos.x - halfScreenW)*resolRatioInverseX, -(halfScreenW * 0.9f), (halfScreenW * 0.9f));
+        var y = Mathf.Clamp((screenPos.y - halfScreenH) * resolRatioInverseY, -(halfScreenH * 0.9f), (halfScreenH * 0.9f));
+        tr.localPosition = new Vector3(x, y, 0);
+    }
+}
