@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Screen (Unity engine is not available here): a screen size the host sets.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+    }
+}
