@@ -47,6 +47,23 @@ public class Thing : SlotItem
         StartCoroutine("IEnum_hold");
     }
 
+    // Follows the owner at its pickup offset and is the HUD's held item while it is being installed.
+    protected System.Collections.IEnumerator IEnum_hold()
+    {
+        var pawn = User.ins.pawn;
+        state = State.Installing;
+        UiControl.ins.holdingPickup = this;
+
+        while (state == State.Installing || state == State.PauseInstalling)
+        {
+            transform.position = pawn.tr.position + pawn.tr.rotation * pawn.pickupPosOffset;
+            transform.rotation = pawn.tr.rotation;
+            yield return null;
+        }
+
+        UiControl.ins.holdingPickup = null;
+    }
+
     public virtual void OnAppliedAtBtn(Controllable _ctrl, int _btnIdx)
     {
 

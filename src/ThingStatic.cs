@@ -8,6 +8,7 @@ public static class ThingStatic
 
         for (int i = 0; i < thingSs.Count; i++)
         {
+            mass += ActorStatic.GetMass(thingSs[i]);
         }
 
         return mass;
@@ -22,7 +23,7 @@ public static class ThingStatic
 
             if (!find)
             {
-                return true;
+                return false;
             }
         }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class AnimParam
+{
+    public static readonly int moveY = Animator.StringToHash("moveY");
+}

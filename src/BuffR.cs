@@ -1,0 +1,5 @@
+[System.Serializable]
+public class BuffR
+{
+    public Buff buff;
+}

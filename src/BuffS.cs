@@ -1,0 +1,5 @@
+// An effect a weapon applies on hit; the weapons only list them.
+[System.Serializable]
+public class BuffS
+{
+}

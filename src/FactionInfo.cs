@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class FactionInfo
+{
+    public JLang.LongData title;
+}

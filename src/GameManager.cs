@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameManager : MonoBehaviour
+{
+    public static GameManager ins;
+
+    public Controllable localCtrl;
+    public PhotonView pView;
+    public float photonT;
+    public List<Record> records = new List<Record>();
+
+    private State _state;
+    private List<Actor> sceneActors = new List<Actor>();
+
+    // Every registered scene actor hears about a change of state.
+    public State state
+    {
+        get { return _state; }
+        set
+        {
+            if (_state == value) { return; }
+            _state = value;
+
+            for (int i = 0; i < sceneActors.Count; i++)
+            {
+                sceneActors[i].OnGameStateChaged(_state);
+            }
+        }
+    }
+
+    private void Awake()
+    {
+        ins = this;
+        pView = GetComponent<PhotonView>();
+    }
+
+    public void OnSceneActorSpawn(Actor _actor)
+    {
+        if (!sceneActors.Contains(_actor)) { sceneActors.Add(_actor); }
+    }
+
+    public void OnSceneActorDestoryed(Actor _actor)
+    {
+        sceneActors.Remove(_actor);
+    }
+
+    public List<Controllable> GetExposedCtrls()
+    {
+        return new List<Controllable>(FindObjectsOfType<Controllable>()).FindAll(x => x.isExposeInPlayerList);
+    }
+
+    [PunRPC]
+    private void Rpc_startPlaying()
+    {
+        state = State.Ready;
+        UiWaiting.ins.ToggleOff();
+    }
+
+    public enum State
+    {
+        None,
+        Waiting,
+        Ready,
+        Finish
+    }
+
+    [Serializable]
+    public class Record
+    {
+        public int ownerPId;
+    }
+}

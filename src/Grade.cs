@@ -1,0 +1,4 @@
+public enum Grade
+{
+    Common, Uncommon, Rare, Epic, Legendary
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GradeInfo
+{
+    public JLang.LongData name;
+    public Color color;
+}

@@ -1,0 +1,4 @@
+public enum Mastery
+{
+    Melee, Shooting, Archery, Crafting
+}

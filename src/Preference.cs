@@ -1,0 +1,8 @@
+public static class Preference
+{
+    public enum Type
+    {
+        MoveSense,
+        LookSense
+    }
+}

@@ -1,0 +1,4 @@
+public class SlotTypeInfo
+{
+    public JLang.LongData name;
+}

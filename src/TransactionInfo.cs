@@ -1,0 +1,5 @@
+public class TransactionInfo
+{
+    public bool isExceedMassCapa, isTransactAll;
+    public SlotItemS siSToBeMoved, siSToBeRemained, siSToBeStacked;
+}
