@@ -6,7 +6,7 @@ public class StartTests
     [Fact]
     public void ExampleRunsTheSceneToTheEnd()
     {
-        UnityEngine.Engine.Reset();
+        TestScene.Reset();
         Program.Main();
         Assert.False(UiPlayer.ins.r.root.activeSelf);
         Assert.Equal(13, ActorStatic.GetQuantity(User.ins.pawn.s.thingSs.Find(x => x.path == "ammo")));
