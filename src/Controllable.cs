@@ -65,6 +65,16 @@ public abstract class Controllable : Actor, ITransactable
         }
     }
 
+    // Equipped things' cooldowns (CoolTime.c, set by Eatable.Use) run down; a Skill counts its own.
+    protected virtual void Update()
+    {
+        for (int i = 0; i < slots.Count; i++)
+        {
+            var coolTime = slots[i].si is Thing ? StatStatic.Get(slots[i].si.s.stats, StatType.CoolTime) : null;
+            if (coolTime != null && coolTime.c > 0) { coolTime.c -= Time.deltaTime; }
+        }
+    }
+
     public void ApplyInput(Vector2 _move, Vector2 _look, float _delT)
     {
         tr.rotation = tr.rotation * Quaternion.Euler(0, _look.x * turnSpeed * _delT, 0);

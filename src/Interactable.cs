@@ -18,11 +18,10 @@ public class Interactable : MonoBehaviour
         tr = transform;
     }
 
-    // Refused while someone else uses it, or when a listener says no.
+    // A start listener (a Container) decides, with its own toast; else refused while someone else uses it.
     public virtual void OnInteract(Controllable _ctrl)
     {
-        if (isOnInteracting) { return; }
-        if (e_onInteractStart != null && !e_onInteractStart()) { return; }
+        if (e_onInteractStart != null ? !e_onInteractStart() : isOnInteracting) { return; }
 
         e_onInteract.Invoke();
     }

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SlotItem : MonoBehaviour
+// Odin-serialized, as Skill's polymorphic sub-skills (Skill.Base[]) need to survive Instantiate.
+public class SlotItem : Sirenix.OdinInspector.SerializedMonoBehaviour
 {
     public JLang.LongData fullName, description;
     public Sprite icon;

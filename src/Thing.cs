@@ -13,13 +13,12 @@ public class Thing : SlotItem
 
     [HideInInspector] public State state = State.Ready;
     
-    protected StatS con;
+    // Read from the current `s`: a prefab never runs Awake, and InitInstance swaps `s` for the owner's.
+    protected StatS con => StatStatic.Get(s.stats, StatType.Condition);
 
     protected override void Awake()
     {
         base.Awake();
-
-        con = StatStatic.Get(s.stats, StatType.Condition);
     }
 
     public override float GetRepairPrice(int lv)

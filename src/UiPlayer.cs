@@ -339,7 +339,7 @@ public class UiPlayer : SerializedMonoBehaviour
         if (selectedSlotItmeS != null) {
             switch (type) {
                 case Type.Invetory:
-                    selectedUSI = usis.Find(x => x.siS == selectedSlotItmeS);
+                    selectedUSI = usis.Find(x => x.siS == selectedSlotItmeS && x.siS.p is Thing);
                     break;
                 case Type.Skill:
                     selectedUSI = usis.Find(x => x.siS == selectedSlotItmeS && x.siS.p is Skill);
