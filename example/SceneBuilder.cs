@@ -71,6 +71,8 @@ public static class SceneBuilder
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && f.Name.StartsWith("p_")) { val = Prefab(ft, f.Name); }
                 else if (ft == typeof(Transform)) { val = Child(f.Name, _tr); }
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft.Assembly == typeof(Component).Assembly) { val = Child(f.Name, _tr).gameObject.AddComponent(ft); }
+                else if (ft == typeof(string)) { val = string.Empty; }
+                else if (ft.Assembly == typeof(Component).Assembly && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { val = Activator.CreateInstance(ft); }
                 else if (ft.IsArray) { val = Array.CreateInstance(ft.GetElementType(), 0); }
                 else if (typeof(IList).IsAssignableFrom(ft) || typeof(IDictionary).IsAssignableFrom(ft)) { val = Activator.CreateInstance(ft); }
                 else if (IsPanel(ft, t)) { val = Activator.CreateInstance(ft); Wire(val, _tr); }
