@@ -240,9 +240,7 @@ public class HudControlTests
         door.isMove = door.isRotate = true;
         door.posB = new Vector3(0, 3, 0);
         door.angB = new Vector3(0, 90, 0);
-        // As the inspector serializes them: an empty password and one locked line.
         SceneBuilder.Set(door, "keycode", 7f);
-        SceneBuilder.Set(door, "password", "");
         SceneBuilder.Set(door, "dials_locked", new List<JLang.LongData> { new JLang.LongData("Locked.", "잠김") });
         var things = scene.pawn.s.thingSs;
         SlotItemS Key(float _val) => new SlotItemS { datas = { new ActorData { type = ActorData.Type.Keycode, val = _val } } };
