@@ -30,14 +30,12 @@ public static class Program
 
         var ammoIcon = scene.uiPlayer.usis.Find(x => x.siS.owner == scene.container && x.siS.path == "ammo");
         scene.uiPlayer.uiSlots[1000].OnDrop(new PointerEventData { selectedObject = ammoIcon.gameObject });
-        Console.WriteLine("Popup: " + Jui.ins.txt_popup.text);
         Jui.ins.slider.value = 8;
         Jui.ins.OnClick_yes();
         Engine.Step(0.02f);
         Print("Moved 8 rounds into the bag");
 
         scene.uiPlayer.uiSlots[0].OnDrop(new PointerEventData { selectedObject = scene.uiPlayer.usis.Find(x => x.siS.path == "tent").gameObject });
-        Console.WriteLine("Toast: " + Jui.ins.txt_toast.text);
 
         scene.uiPlayer.ToggleOff(true);
         Engine.Step(0.02f);

@@ -15,7 +15,6 @@ public class Actor : MonoBehaviour
 
     public virtual void OnDestroy()
     {
-        GameManager.ins.OnSceneActorDestoryed(this);
     }
 
     public virtual void OnGameStateChaged(GameManager.State _state)

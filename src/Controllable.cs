@@ -19,8 +19,6 @@ public abstract class Controllable : Actor, ITransactable
     [HideInInspector] public Animator anim;
     [HideInInspector] public Vector3 lastCheckPoint;
 
-    protected float curMass;
-
     public bool isLocal
     {
         get { return GameManager.ins.localCtrl == this; }
@@ -38,7 +36,6 @@ public abstract class Controllable : Actor, ITransactable
     // Items are linked to their prefabs first, so weapons find their ammo when equipped.
     protected virtual void Start()
     {
-        GameManager.ins.OnSceneActorSpawn(this);
         lastCheckPoint = tr.position;
 
         var siSs = GetSiSs();
@@ -48,7 +45,6 @@ public abstract class Controllable : Actor, ITransactable
             siSs[i].owner = this;
             siSs[i].p = Resources.Load<SlotItem>(siSs[i].path);
             StatStatic.InitStatSs(siSs[i]);
-            curMass += ActorStatic.GetMass(siSs[i]);
         }
 
         for (int i = 0; i < siSs.Count; i++)
@@ -170,7 +166,6 @@ public abstract class Controllable : Actor, ITransactable
     {
         TryRemoveSiFromSlotByUiPlayer(_siS);
         GetSiSs().Remove(_siS);
-        TryAddMass(-ActorStatic.GetMass(_siS));
     }
 
     [PunRPC]
@@ -193,7 +188,7 @@ public abstract class Controllable : Actor, ITransactable
 
     public string GetMass()
     {
-        return curMass.ToString("0.#") + "/" + massCapa.ToString("0.#");
+        return GetSiSs().GetTotalMass().ToString("0.#") + "/" + massCapa.ToString("0.#");
     }
 
     public TransactionInfo Transact(ITransactable _to, SlotItemS _siS, int _qunatity)
@@ -201,11 +196,9 @@ public abstract class Controllable : Actor, ITransactable
         return Transaction.Transact(this, _to, _siS, _qunatity);
     }
 
+    // The carried mass is the things' own, so this only tells whether _mass more fits.
     public bool TryAddMass(float _mass)
     {
-        if (_mass + curMass > massCapa) { return false; }
-
-        curMass += _mass;
-        return true;
+        return _mass + GetSiSs().GetTotalMass() <= massCapa;
     }
 }

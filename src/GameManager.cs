@@ -7,7 +7,7 @@ public class GameManager : MonoBehaviour
     public static GameManager ins;
 
     public Controllable localCtrl;
-    public PhotonView pView;
+    [HideInInspector] public PhotonView pView;
     public float photonT;
     public List<Record> records = new List<Record>();
 

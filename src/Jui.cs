@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Toasts, popups (yes/no, input field, slider) and dialogs. Widgets the scene does not give are
-/// made in Awake, so a scene built in code only needs AddComponent&lt;Jui&gt;().
+/// Toasts, popups (yes/no, input field, slider) and dialogs, on the widgets the scene gives.
 /// </summary>
 public class Jui : MonoBehaviour
 {
@@ -22,7 +21,6 @@ public class Jui : MonoBehaviour
     public Text txt_dialog;
     public GameObject pn_select;
 
-    [HideInInspector] public Type toastType;
     [HideInInspector] public float sliderVal;
 
     Action onYes;
@@ -33,17 +31,6 @@ public class Jui : MonoBehaviour
     private void Awake()
     {
         ins = this;
-        Transform tr = transform;
-        if (!pn_toast) { pn_toast = NewGo("pn_toast", tr); txt_toast = pn_toast.AddComponent<Text>(); }
-        if (!pn_popup)
-        {
-            pn_popup = NewGo("pn_popup", tr);
-            txt_popup = pn_popup.AddComponent<Text>();
-            inputField = NewGo("inputField", pn_popup.transform).AddComponent<InputField>();
-            slider = NewGo("slider", pn_popup.transform).AddComponent<Slider>();
-        }
-        if (!pn_dialog) { pn_dialog = NewGo("pn_dialog", tr); txt_dialog = pn_dialog.AddComponent<Text>(); }
-        if (!pn_select) { pn_select = NewGo("pn_select", tr); }
 
         pn_toast.SetActive(false);
         pn_popup.SetActive(false);
@@ -51,16 +38,8 @@ public class Jui : MonoBehaviour
         pn_select.SetActive(false);
     }
 
-    GameObject NewGo(string _name, Transform _parent)
-    {
-        GameObject go = new GameObject(_name);
-        go.transform.SetParent(_parent, false);
-        return go;
-    }
-
     public void ShowToast(Type _type, string _msg, float _duration, bool _a = false, bool _b = true)
     {
-        toastType = _type;
         txt_toast.text = _msg;
         txt_toast.color = _type == Type.Error ? Color.red : Color.white;
         Debug.Log("[" + _type + "] " + _msg);

@@ -12,7 +12,7 @@ public class PoolManager : MonoBehaviour
         tr = transform;
     }
 
-    // A returned object waits, inactive, under the pool root until it is used again.
+    // A returned object waits, inactive, under the pool root.
     public void ReturnObjToPoolAndSetParentToPoolRoot(Transform _tr)
     {
         _tr.gameObject.SetActive(false);

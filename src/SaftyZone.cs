@@ -5,7 +5,7 @@ public class SaftyZone : MonoBehaviour
 {
     public static SaftyZone ins;
 
-    public Transform tr;
+    [HideInInspector] public Transform tr;
     public float radius = 100f;
 
     private void Awake()

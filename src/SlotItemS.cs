@@ -17,7 +17,7 @@ public class SlotItemS
     [JsonIgnore] public SlotItem p;
     [JsonIgnore] public Actor owner;
 
-    // A broken item (no condition left) cannot be used.
+    // A broken item (no condition left) shows as disabled.
     [JsonIgnore] public bool canUse
     {
         get

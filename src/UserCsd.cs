@@ -1,6 +1,6 @@
 using System;
 
-// Profile data shown to the player (and to others).
+// Profile data shown to the player.
 [Serializable]
 public class UserCsd
 {
