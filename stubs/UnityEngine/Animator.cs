@@ -56,25 +56,12 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
+            sortedKeys = (Keyframe[])keys.Clone();
+            Array.Sort(sortedKeys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public Keyframe[] keys
-        {
-            get => (Keyframe[])sortedKeys.Clone();
-            set
-            {
-                sortedKeys = (Keyframe[])value.Clone();
-                Array.Sort(sortedKeys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        // Straight lines between keys; outside the keys the first or last value holds.
+        // Keys made with Keyframe(time, value) have flat tangents, so Unity eases between them (a cubic
+        // Hermite with zero tangents); outside the keys the first or last value holds.
         public float Evaluate(float time)
         {
             Keyframe[] k = sortedKeys;
@@ -91,7 +78,7 @@ namespace UnityEngine
                 if (time < k[i].time)
                 {
                     float t = (time - k[i - 1].time) / (k[i].time - k[i - 1].time);
-                    return k[i - 1].value + (k[i].value - k[i - 1].value) * t;
+                    return k[i - 1].value + (k[i].value - k[i - 1].value) * t * t * (3f - 2f * t);
                 }
             }
             return k[k.Length - 1].value;

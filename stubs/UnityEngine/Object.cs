@@ -55,7 +55,7 @@ namespace UnityEngine
             root.localPosition = place ? position : source.transform.position;
             root.localRotation = place ? rotation : source.transform.rotation;
             // Awake/OnEnable only once every field of the copy is set.
-            root.Subtree().ForEach(go => go.RefreshBehaviours());
+            root.go.RefreshTree();
             return (Object)map[original];
         }
 
