@@ -7,7 +7,14 @@ public class User : MonoBehaviour
     public static User ins;
 
     public UserS s;
-    public UserCsd csd;
+
+    private UserCsd _csd;
+
+    // The profile mirrors the first pawn's data whenever it is read.
+    public UserCsd csd
+    {
+        get { RefreshCsd(); return _csd; }
+    }
 
     // The local pawn is the one GameManager controls, so both handles see the same PawnS.
     public Pawn pawn
@@ -20,14 +27,12 @@ public class User : MonoBehaviour
         ins = this;
 
         s = PlayerPrefs.HasKey("userS") ? JsonConvert.DeserializeObject<UserS>(PlayerPrefs.GetString("userS")) : new UserS { pawnSs = new List<PawnS> { new PawnS() } };
-        csd = PlayerPrefs.HasKey("userCsd") ? JsonConvert.DeserializeObject<UserCsd>(PlayerPrefs.GetString("userCsd")) : new UserCsd();
-        RefreshCsd();
+        _csd = PlayerPrefs.HasKey("userCsd") ? JsonConvert.DeserializeObject<UserCsd>(PlayerPrefs.GetString("userCsd")) : new UserCsd();
     }
 
     public void SaveAllAndSync()
     {
         if (pawn) { s.pawnSs[0] = pawn.s; }
-        RefreshCsd();
 
         PlayerPrefs.SetString("userS", JsonConvert.SerializeObject(s));
         PlayerPrefs.SetString("userCsd", JsonConvert.SerializeObject(csd));
@@ -36,10 +41,10 @@ public class User : MonoBehaviour
 
     private void RefreshCsd()
     {
-        PawnS pawnS = s.pawnSs[0];
-        csd.lv = pawnS.lv;
-        csd.gold = pawnS.gold;
-        csd.kills = pawnS.kills;
-        csd.deaths = pawnS.deaths;
+        PawnS pawnS = pawn ? pawn.s : s.pawnSs[0];
+        _csd.lv = pawnS.lv;
+        _csd.gold = pawnS.gold;
+        _csd.kills = pawnS.kills;
+        _csd.deaths = pawnS.deaths;
     }
 }

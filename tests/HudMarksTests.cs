@@ -231,7 +231,6 @@ public class HudMarksTests
 
         var profile = Ui<UiUserProfile>();
         s.pawn.s.gold = 12.6f;
-        User.ins.SaveAllAndSync();
         profile.Toggle(true);
         Assert.Equal("Nick : Player\nLv : 1\nGold : 13\nKills : 0\nDeaths : 0", Get<Text>(profile, "txt_profile").text);
     }
