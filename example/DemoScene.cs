@@ -93,6 +93,8 @@ public class DemoScene
         go.SetActive(true);
 
         cam = SceneBuilder.Add<Camera>("Cam").gameObject.AddComponent<Cam>();
+        pawn.cam = cam;
+        pawn.canvasPlaneDist = 30;
 
         // The container: loot from its thing infos, behind an interactable box on layer 20.
         go = new GameObject("Container");
@@ -118,8 +120,6 @@ public class DemoScene
         SceneBuilder.Set(uiControl, "checkInteractable", true);
         uiControl.keyboardAndMouse = SceneBuilder.Add<JInput>("keyboardAndMouse", uiControl.transform);
         uiControl.touch = SceneBuilder.Add<JInput>("touch", uiControl.transform);
-        uiControl.Init(pawn, cam);
-        uiControl.OnAfterCtrlSSetted();
 
         SceneBuilder.Add<UiSlotItemDetail>("UiSlotItemDetail", null, true);
         uiPlayer = SceneBuilder.Add<UiPlayer>("UiPlayer", null, true);
@@ -130,6 +130,5 @@ public class DemoScene
         uiPlayer.uiSlots.Add(2000, SceneBuilder.Add<UiSlot>("uiSlot_other", uiPlayer.r.root_others.transform, true));
         uiPlayer.uiSlots[1000].uiSlotIdx = 1000;
         uiPlayer.uiSlots[2000].uiSlotIdx = 2000;
-        uiPlayer.Init(pawn);
     }
 }

@@ -10,6 +10,8 @@ public abstract class Controllable : Actor, ITransactable
     public StatS hp = new StatS { c = 100, m = 100 };
     public StatS stamina = new StatS { c = 100, m = 100 };
     public List<Slot> slots = new List<Slot>();
+    public Cam cam;
+    public float canvasPlaneDist;
 
     [HideInInspector] public int startingIdx;
     [HideInInspector] public UiControl control;
@@ -58,6 +60,18 @@ public abstract class Controllable : Actor, ITransactable
                     UiShortCutManager.ins.UpdateShortcut(siSs[i].uiSlotIdx);
                 }
             }
+        }
+
+        // The local controllable takes the controls, the player panel and the marks.
+        if (isLocal)
+        {
+            if (UiControl.ins)
+            {
+                UiControl.ins.Init(this, cam);
+                UiControl.ins.OnAfterCtrlSSetted();
+            }
+            if (UiPlayer.ins) { UiPlayer.ins.Init(this); }
+            if (UiMarkManager.ins) { UiMarkManager.ins.OnLocalCtrlSpawned(cam.cam, canvasPlaneDist); }
         }
     }
 

@@ -139,9 +139,9 @@ public class HudControlTests
         Application.platform = RuntimePlatform.Android;
         var scene = new DemoScene();
         var ui = scene.uiControl;
-        Assert.Equal(ui.touch, ui.curInput);
         Input.SetTouches(Finger(500, TouchPhase.Began));
         Engine.Step(0.02f);
+        Assert.Equal(ui.touch, ui.curInput);
         Input.SetTouches(Finger(500, TouchPhase.Moved, 150));
         Engine.Run(1f);
         Assert.Equal(3f, scene.pawn.tr.position.z, 2);

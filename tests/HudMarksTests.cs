@@ -16,9 +16,11 @@ public class HudMarksTests
 
     static T Ui<T>() where T : Component => SceneBuilder.Add<T>(typeof(T).Name, null, true);
 
+    // The scene before its first frame: the local pawn's start places the marks.
     static UiMarkManager Marks(UiMark.Mode _mode, bool _isShowInOffLOS = false, bool _isRacing = false)
     {
-        s = TestScene.New();
+        TestScene.Reset();
+        s = new DemoScene();
         var go = new GameObject("UiMarkManager");
         go.SetActive(false);
         // A Screen Space - Camera canvas moves and turns with the camera.
@@ -51,7 +53,7 @@ public class HudMarksTests
     static UiMark AllyMark(UiMarkManager _man)
     {
         var ally = Pawn();
-        _man.OnLocalCtrlSpawned(s.cam.cam, 30);
+        Engine.Step(0.02f);
         return ally.uiMark;
     }
 
@@ -78,7 +80,7 @@ public class HudMarksTests
         man.OnLocalCtrlSpawned(s.cam.cam, 30);
         Assert.Null(ally.uiMark);
         GameManager.ins.localCtrl = s.pawn;
-        man.OnLocalCtrlSpawned(s.cam.cam, 30);
+        Engine.Step(0.02f);
         Assert.Null(enemy.uiMark);
         var p = s.cam.cam.WorldToScreenPoint(new Vector3(3, 1.6f, 10));
         Near(Place(ally.uiMark, 3, 1.6f, 10), p.x - 640, p.y - 360);
