@@ -125,6 +125,9 @@ public class DemoScene
         uiPlayer = SceneBuilder.Add<UiPlayer>("UiPlayer", null, true);
         uiPlayer.r.root.SetActive(false);
         uiPlayer.r.p_itemSlot.gameObject.AddComponent<Image>();
+        // A skill row has two sockets.
+        SceneBuilder.Add<UiSkillLiSlot>("slot0", uiPlayer.r.p_uiSkillLi.transform, true);
+        SceneBuilder.Add<UiSkillLiSlot>("slot1", uiPlayer.r.p_uiSkillLi.transform, true);
         SceneBuilder.Add<UiSlot>("uiSlot", uiPlayer.r.p_slotLi.transform, true);
         uiPlayer.uiSlots.Add(1000, SceneBuilder.Add<UiSlot>("uiSlot_bag", uiPlayer.r.root_unequiped.transform, true));
         uiPlayer.uiSlots.Add(2000, SceneBuilder.Add<UiSlot>("uiSlot_other", uiPlayer.r.root_others.transform, true));

@@ -211,6 +211,7 @@ public class UiPlayer : SerializedMonoBehaviour
                 }
                 r.sr_uiSlotLis.verticalNormalizedPosition = 1;
                 ToggleSubPopup(false, false, false, true, true, false, false);
+                SetSubpopup_skill(((Controllable)player).slots);
                 SelectInitUiSlotItem();
                 break;
             case Type.Character:

@@ -21,25 +21,22 @@ public class ItemsUseTests
         return siS;
     }
 
-    // The skill row of the equipped rifle (two sockets) and the dash icon of the Skill tab.
-    static (UiSkillLi, UiSkillLiSlot[], UiSlotItem) SkillRow(DemoScene _sc, Thing.Type _required)
+    // The Skill tab's rows, one per slot (the equipped rifle's first, two sockets), and its dash icon.
+    static (UiSkillLi[], UiSlotItem) SkillTab(DemoScene _sc, Thing.Type _required)
     {
         var siS = Dash(_sc.pawn, 1000, _required);
-        var prefab = SceneBuilder.Prefab<UiSkillLi>("uiSkillLi", true);
-        SceneBuilder.Add<UiSkillLiSlot>("slot0", prefab.transform, true);
-        SceneBuilder.Add<UiSkillLiSlot>("slot1", prefab.transform, true);
-        var li = Object.Instantiate(prefab);
         _sc.pawn.slots[0].si.s.socketeds.AddRange(new[] { "", "" });
-        li.Init(_sc.pawn.slots[0].si);
         _sc.uiPlayer.ToggleOn(UiPlayer.Type.Skill, null);
-        return (li, li.slots.ToArray(), _sc.uiPlayer.usis.Find(x => x.siS == siS));
+        return (_sc.uiPlayer.r.root_uiSkillLis.GetComponentsInChildren<UiSkillLi>(), _sc.uiPlayer.usis.Find(x => x.siS == siS));
     }
 
     [Fact]
     public void SkillDropIsSocketedOnceAndDragOffClears()
     {
-        var (li, slots, icon) = SkillRow(TestScene.New(), Thing.Type.Vulcan);
-        var sockets = li.si.s.socketeds;
+        var (rows, icon) = SkillTab(TestScene.New(), Thing.Type.Vulcan);
+        Assert.Equal(2, rows.Length);
+        var slots = rows[0].slots;
+        var sockets = rows[0].si.s.socketeds;
         slots[0].OnDrop(TestScene.Drop(icon));
         slots[1].OnDrop(TestScene.Drop(icon));
         Assert.Equal(new[] { "", "dash" }, sockets);
@@ -51,10 +48,15 @@ public class ItemsUseTests
         Assert.Null(slots[1].siS);
     }
 
+    // The second slot is emptied before the tab opens, so its row has no item.
     [Fact]
     public void SkillMovesSlotToSlotAndWrongItemsRefuse()
     {
-        var (li, slots, icon) = SkillRow(TestScene.New(), Thing.Type.Bow);
+        var sc = TestScene.New();
+        sc.pawn.TryRemoveSiFromSlotByUiPlayer(sc.pawn.slots[1].si.s);
+        var (rows, icon) = SkillTab(sc, Thing.Type.Bow);
+        var li = rows[0];
+        var slots = li.slots;
         var sockets = li.si.s.socketeds;
         slots[0].OnDrop(TestScene.Drop(icon));
         Assert.Equal("Invalid equipment type", Toast());
@@ -67,8 +69,7 @@ public class ItemsUseTests
         slots[1].OnEndDrag(drag);
         Assert.Equal(new[] { "dash", "" }, sockets);
         Assert.Null(slots[1].siS);
-        li.Init(null);
-        slots[1].OnDrop(TestScene.Drop(icon));
+        rows[1].slots[1].OnDrop(TestScene.Drop(icon));
         Assert.Equal("Equip a item in the inventory tap first.", Toast());
         Assert.Equal(new[] { "dash", "" }, sockets);
     }
