@@ -8,9 +8,9 @@ public class GameManager : MonoBehaviour
 
     public Controllable localCtrl;
     [HideInInspector] public PhotonView pView;
-    public float photonT;
     public List<Record> records = new List<Record>();
 
+    private float _photonT;
     private State _state;
     private List<Actor> sceneActors = new List<Actor>();
 
@@ -27,6 +27,17 @@ public class GameManager : MonoBehaviour
             {
                 sceneActors[i].OnGameStateChaged(_state);
             }
+        }
+    }
+
+    // The master's timer reaches the other clients by RPC.
+    public float photonT
+    {
+        get { return _photonT; }
+        set
+        {
+            _photonT = value;
+            if (PhotonNetwork.isMasterClient) { pView.RPC("Rpc_syncPhotonT", PhotonTargets.Others, value); }
         }
     }
 
@@ -49,6 +60,12 @@ public class GameManager : MonoBehaviour
     public List<Controllable> GetExposedCtrls()
     {
         return new List<Controllable>(FindObjectsOfType<Controllable>()).FindAll(x => x.isExposeInPlayerList);
+    }
+
+    [PunRPC]
+    private void Rpc_syncPhotonT(float _t)
+    {
+        _photonT = _t;
     }
 
     [PunRPC]

@@ -15,6 +15,12 @@ public class UiPortalLi : MonoBehaviour
         UpdateRoomAndPlayerCnt(0, 0);
     }
 
+    // The row's button: chooses its stage.
+    public void OnClick_select()
+    {
+        UiStageSelect.ins.e_onStageSelected.Invoke(stage);
+    }
+
     public void UpdateRoomAndPlayerCnt(int _roomCnt, int _playerCnt)
     {
         txt_cnt.text = JLang.Get("Rooms ", "방 ") + _roomCnt + " / " + JLang.Get("Players ", "인원 ") + _playerCnt;

@@ -92,6 +92,12 @@ public class LobbyTests
         Assert.Equal("Rooms 0 / Players 0", rows[0].txt_cnt.text);
         Assert.Equal("Rooms 1 / Players 1", rows[1].txt_cnt.text);
 
+        // Choosing a row raises the event with its stage.
+        var chosen = new List<Stage>();
+        select.e_onStageSelected.AddListener(chosen.Add);
+        rows[1].OnClick_select();
+        Assert.Equal(new[] { forest }, chosen);
+
         select.OnClick_close();
         PhotonNetwork.SetRoomList();
         Engine.Run(2f);
@@ -162,14 +168,14 @@ public class LobbyTests
         var waiting = NewWaiting(2);
         var text = Get<Text>(waiting, "txt_waitingState");
         PhotonNetwork.isMasterClient = false;
-        GameManager.ins.photonT = 4;
         waiting.ToggleOn(Stage.ins);
-        Assert.Equal(4, GameManager.ins.photonT);
+        // The master's timer as it arrives.
+        GameManager.ins.pView.RPC("Rpc_syncPhotonT", PhotonTargets.All, 4f);
         Engine.Run(1.1f);
         Assert.Equal("Game start in 4", text.text);
         Assert.Equal(4, GameManager.ins.photonT);
 
-        GameManager.ins.photonT = -1;
+        GameManager.ins.pView.RPC("Rpc_syncPhotonT", PhotonTargets.All, -1f);
         Engine.Run(1f);
         Assert.Equal("Waiting before a room manager press start button...", text.text);
         Assert.False(Get<GameObject>(waiting, "btnGo_forceStart").activeSelf);
