@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-[SerializeField]
+[System.Serializable]
 public class Coupon
 {
     public int skinId = -1;

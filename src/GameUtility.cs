@@ -15,7 +15,6 @@ public class GameUtility : MonoBehaviour{
 
     [Button]
     void UpdateThings(){
-        pawn.s.thingSs.Clear();
         UpdateSiSs(thingss[0], pawn.s.thingSs);
     }
 

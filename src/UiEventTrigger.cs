@@ -102,6 +102,12 @@ public class UiEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 		canUpdate = true;
 	}
 
+	// Hiding the object stops the timing coroutine, so the next press starts a fresh sequence.
+	void OnDisable()
+	{
+		canUpdate = true;
+	}
+
 	public void OnPointerUp(PointerEventData eventData) 
 	{ 
 		isDown = false;

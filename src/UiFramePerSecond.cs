@@ -22,6 +22,8 @@ public class UiFramePerSecond : MonoBehaviour
 
 	void Update()
 	{
+		// A paused frame (time scale 0) has no rate to add.
+		if(Time.deltaTime <= 0f) { return; }
 		timeleft -= Time.deltaTime;
 		// timeScale divided by the frame time is that frame's rate; the readout shows the mean
 		// over the interval, for example 30 samples of 60 give 60.00.

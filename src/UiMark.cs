@@ -62,10 +62,9 @@ public class UiMark : MonoBehaviour
 			cv = uiRootGo.GetComponent<CanvasGroup>();
 		}
 
-		// The screen-to-canvas factor is squared on each axis against a 1280x720 reference. At
-		// 2560 wide it is 0.25, not 0.5.
-		resolRatioInverseX = (1280f/Screen.width) * (1280f/Screen.width);
-		resolRatioInverseY = (720f/Screen.height) * (720f/Screen.height);
+		// The screen-to-canvas factor on each axis against a 1280x720 reference: 0.5 at 2560 wide.
+		resolRatioInverseX = 1280f/Screen.width;
+		resolRatioInverseY = 720f/Screen.height;
 		halfScreenW = Screen.width * 0.5f;
 		halfScreenH = Screen.height * 0.5f;
 
@@ -124,8 +123,9 @@ public class UiMark : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		// Hidden marks skip all placement, so positions are not updated while alpha is about 0.
-		if(cv.alpha <= 0.01f)
+		// Hidden marks skip all placement, so positions are not updated while alpha is about 0;
+		// Flight checks this itself after clearing a destroyed target.
+		if(mode != Mode.Flight && cv.alpha <= 0.01f)
 		{
 			return;
 		}
@@ -242,7 +242,6 @@ public class UiMark : MonoBehaviour
 		if(t < 0.2f) { return; }
 		t = 0;
 		if(txt_distance) { txt_distance.text = Vector3.Distance(targetTr.position, camTr.position).ToString("0.0"); }
-		// No null check on hp here, unlike the cases above.
-		if(img_hpBar) { img_hpBar.fillAmount = uiMarkCtrl.hp.c/uiMarkCtrl.hp.m; }
+		if(img_hpBar && uiMarkCtrl.hp != null) { img_hpBar.fillAmount = uiMarkCtrl.hp.c/uiMarkCtrl.hp.m; }
 	}
 }

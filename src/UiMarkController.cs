@@ -65,6 +65,10 @@ public class UiMarkController : MonoBehaviour
 				{
 					type = UiMark.Type.Ally;
 				}
+				else
+				{
+					return;
+				}
 			}
 			else
 			{

@@ -117,6 +117,7 @@ public class UiPlayer : SerializedMonoBehaviour
             }
         }
         if (other != null) {
+            uiSlots[2000].uiSlotOwner = other;
             var otherItemInfos = other.GetSiSs();
             for (int i = 0; i < otherItemInfos.Count; i++) {
                 var itemInfo = otherItemInfos[i];
@@ -125,7 +126,6 @@ public class UiPlayer : SerializedMonoBehaviour
                 // other is non-null.
                 usi.gameObject.AttachTo(uiSlots[2000].uiSlotItemRoot, Vector2.zero);
                 usi.Init(itemInfo, uiSlots[2000]);
-                uiSlots[2000].uiSlotOwner = other;
                 usis.Add(usi);
             }
         }

@@ -108,6 +108,11 @@ public class UiSkillLiSlot : MonoBehaviour, IDropHandler, IBeginDragHandler, IDr
         else
         {
             var usi = eventData.selectedObject.GetComponent<UiSlotItem>();
+            // Only a skill's icon goes into a skill slot.
+            if (usi == null || !(usi.siS.p is Skill))
+            {
+                return;
+            }
             var skill = ((Skill)usi.siS.p);
 
             if (uiSkillLi.si) 

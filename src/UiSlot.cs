@@ -215,7 +215,8 @@ public class UiSlot : MonoBehaviour, IDropHandler
             {
                 return;
             });
-
+            // The popup's answer moves the icon and sets its list; nothing moves before it.
+            return;
 
 
         }
@@ -327,16 +328,22 @@ public class UiSlot : MonoBehaviour, IDropHandler
 
 
 
-            droppedUsi.uiSlot = this;
+            // Merged into this slot's stack: that icon shows the sum and the dragged one is spent.
+            if (tInfo.siSToBeStacked != null)
+            {
+                usis.Find(x => x.siS == tInfo.siSToBeStacked).UpdateUI();
+                Destroy(droppedUsi.gameObject);
+            }
+            else
+            {
+                droppedUsi.uiSlot = this;
 
-
-
-
-            droppedUsi.rectTr.SetParent(uiSlotItemRoot);
-            droppedUsi.rectTr.anchoredPosition = Vector2.zero;
-            droppedUsi.rectTr.anchorMax = new Vector2(0.5f, 0.5f);
-            droppedUsi.rectTr.anchorMin = new Vector2(0.5f, 0.5f);
-            droppedUsi.UpdateUI();
+                droppedUsi.rectTr.SetParent(uiSlotItemRoot);
+                droppedUsi.rectTr.anchoredPosition = Vector2.zero;
+                droppedUsi.rectTr.anchorMax = new Vector2(0.5f, 0.5f);
+                droppedUsi.rectTr.anchorMin = new Vector2(0.5f, 0.5f);
+                droppedUsi.UpdateUI();
+            }
 
             UiPlayer.ins.UpdateUI();
         }

@@ -390,7 +390,12 @@ public class UiSlotItemDetail : MonoBehaviour
     public void OnClick_repair()
     {
         print(slotItemS.p.name);
-        float repairPrice =  100f;
+        float repairPrice = slotItemS.p.GetRepairPrice(slotItemS.lv);
+        if (User.ins.pawn.s.gold < repairPrice)
+        {
+            Jui.ins.ShowToast(Jui.Type.Error, JLang.Get("Not enough gold.", "소지금이 부족합니다."), 1.5f);
+            return;
+        }
         User.ins.pawn.s.gold -= repairPrice;
 
         // Restores condition to its maximum before level and condition are reapplied; throws if

@@ -31,6 +31,7 @@ public class UiStageClear : MonoBehaviour
 	{
 		// Lowers the first BGM source to 0.15 so the results screen plays over quieter music.
 		SceneControl.ins.r.aSources_bgm[0].volume = 0.15f;
+		txt_mainMsg.text = _msg;
 		StartCoroutine(IEnum_checkAllRecords(_ctrl));
 	}
 	IEnumerator IEnum_checkAllRecords(Controllable _ctrl)
@@ -54,6 +55,8 @@ public class UiStageClear : MonoBehaviour
 		for(int i=0; i < _count; i++)
 		{
 			var ctrl = GameManager.ins.GetExposedCtrls().Find(x => x.pView.ownerId == GameManager.ins.records[i].ownerPId);
+			// A record whose owner has left keeps its place empty.
+			if (ctrl == null) continue;
 			rankingRoots[i].Find("txt_name").GetComponent<Text>().text = ctrl.uiMarkCtrl.displayedName;
 			var root = rankingRoots[i].Find("root");
 			ctrl.Toggle(false);

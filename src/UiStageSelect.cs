@@ -66,8 +66,7 @@ public class UiStageSelect : MonoBehaviour{
     }
 
     /// <summary>
-    /// This overload neither touches the prefab's active state nor starts the room polling, so
-    /// counts stay at whatever UpdateUi set.
+    /// This overload does not start the room polling, so counts stay at whatever UpdateUi set.
     /// </summary>
     public void ToggleOn(Portal _portal){
         if(UiControl.ins){
@@ -76,6 +75,7 @@ public class UiStageSelect : MonoBehaviour{
 
         isOn = true;
         popupRoot.SetActive(true);
+        p_uiPortalLi.gameObject.SetActive(true);
         JMethod.DestroyAndClear(i_uiPortalLis);
 
         for(int i = 0; i < _portal.stages.Count; i++){
@@ -84,6 +84,7 @@ public class UiStageSelect : MonoBehaviour{
             uiPortalLi.UpdateUi(_portal.stages[i], false);
             i_uiPortalLis.Add(uiPortalLi);
         }
+        p_uiPortalLi.gameObject.SetActive(false);
     }
 
     public void ToggleOff(){

@@ -37,8 +37,6 @@ public class HudMarksTests
             Get<GameObject>(m, "uiRootGo").AddComponent<CanvasGroup>();
             SceneBuilder.Set(m, "isShowInOffLOS", _isShowInOffLOS);
         }
-        // Objects have no hp bar.
-        SceneBuilder.Set(man.uiMarkPrefabs[UiMark.Type.Objective], "img_hpBar", null);
         go.SetActive(true);
         return man;
     }
@@ -74,6 +72,7 @@ public class HudMarksTests
         var man = Marks(UiMark.Mode.Fps);
         var ally = Pawn();
         var enemy = Pawn("H");
+        SceneBuilder.Add<UiMarkController>("mark", s.pawn.tr);
         var crate = SceneBuilder.Add<UiMarkController>("mark", s.container.transform);
         crate.type = UiMark.Type.Objective;
         GameManager.ins.localCtrl = null;
@@ -81,7 +80,7 @@ public class HudMarksTests
         Assert.Null(ally.uiMark);
         GameManager.ins.localCtrl = s.pawn;
         Engine.Step(0.02f);
-        Assert.Null(enemy.uiMark);
+        Assert.True(enemy.uiMark == null && s.pawn.uiMark == null);
         var p = s.cam.cam.WorldToScreenPoint(new Vector3(3, 1.6f, 10));
         Near(Place(ally.uiMark, 3, 1.6f, 10), p.x - 640, p.y - 360);
         ally.hp.c = 40;
@@ -126,6 +125,10 @@ public class HudMarksTests
         Assert.True(Get<Transform>(m, "tr_dirMark").gameObject.activeSelf);
         Near(Place(AllyMark(Marks(UiMark.Mode.Platformer2D)), 2, 1.6f, 10), 124.71f, 0);
         Near(Place(AllyMark(Marks(UiMark.Mode.Fps, false, true)), 20, 1.6f, 5), 576, 0);
+        // At twice the reference the canvas is the same size.
+        var racing = Marks(UiMark.Mode.Fps, false, true);
+        (Screen.width, Screen.height) = (2560, 1440);
+        Near(Place(AllyMark(racing), 20, 1.6f, 5), 576, 0);
     }
 
     // Presses down and up in turn, each followed by its wait; gives the events fired, in order.
@@ -142,7 +145,8 @@ public class HudMarksTests
         }
         for (int i = 0; i < _waits.Length; i++)
         {
-            if (i % 2 == 0) { trigger.OnPointerDown(null); } else { trigger.OnPointerUp(null); }
+            if (_waits[i] < 0) { trigger.gameObject.SetActive(false); trigger.gameObject.SetActive(true); }
+            else if (i % 2 == 0) { trigger.OnPointerDown(null); } else { trigger.OnPointerUp(null); }
             Engine.Run(_waits[i]);
         }
         return fired;
@@ -156,6 +160,8 @@ public class HudMarksTests
         Assert.Equal("e_onDoubleClick ", Presses<UiEventTrigger>(0.06f, 0.06f, 0.06f, 0.3f));
         Assert.Equal("e_onClickDown e_onClickDownUp ", Presses<UiEventTrigger>(0.06f, 0.06f, 0.3f, 0.1f));
         Assert.Equal("e_onClick e_onClick ", Presses<UiEventTrigger>(0.06f, 0.3f, 0.06f, 0.3f));
+        // Hidden mid-press: the next press starts afresh.
+        Assert.Equal("e_onClick ", Presses<UiEventTrigger>(0.1f, -1, 0.1f, 0.3f));
         Assert.Equal("e_onClick ", Presses<UiEventTriggerClickOrPress>(0.1f, 0.3f));
         Assert.Equal("e_onDown e_onUp ", Presses<UiEventTriggerClickOrPress>(0.3f, 0.1f));
     }

@@ -75,6 +75,15 @@ public class ItemsPanelTests
         var moved = Up.usis.Last();
         Assert.True(ActorStatic.GetQuantity(ammo.siS) == 2 && ammo.GetComponentInParent<UiSlot>() == Up.uiSlots[1000]);
         Assert.True(moved.siS.owner == sc.container && ActorStatic.GetQuantity(moved.siS) == 3 && moved.uiSlot == Up.uiSlots[2000]);
+        // One round dropped back stacks onto the bag's rounds and its icon goes.
+        sc.ammo.canStack = true;
+        ActorStatic.SetQuantity(moved.siS, 1);
+        DropOn(1000, moved);
+        Engine.Step(0.02f);
+        Assert.True(!moved && ActorStatic.GetQuantity(ammo.siS) == 3);
+        var empty = Object.Instantiate(sc.container);
+        Open(T.Transaction, empty);
+        Assert.Same(empty, Up.uiSlots[2000].uiSlotOwner);
     }
 
     [Fact]
@@ -156,13 +165,18 @@ public class ItemsPanelTests
         con.c = 30;
         Icon("rifle").OnPointerClick(null);
         UiSlotItemDetail.ins.OnClick_repair();
-        Assert.True(con.c == 100 && sc.pawn.s.gold == 400 && D.txt_repairPrice.text == "0G");
+        Assert.True(con.c == 100 && sc.pawn.s.gold == 500 && D.txt_repairPrice.text == "0G");
         UiSlotItemDetail.ins.OnClick_upgrade();
         Assert.Equal("Do you want to buy it?\n225G", Jui.ins.txt_popup.text);
         Jui.ins.OnClick_no();
         sc.pawn.s.gold = 200;
         UiSlotItemDetail.ins.OnClick_upgrade();
         Assert.Equal("Not enough gold.", Jui.ins.txt_toast.text);
+        // A price shown above the gold refuses the repair.
+        con.c = 0;
+        StatStatic.Get(sc.rifle.s.stats, StatType.Condition).c = 0;
+        UiSlotItemDetail.ins.OnClick_repair();
+        Assert.True(con.c == 0 && sc.pawn.s.gold == 200);
 
         Open(T.Invetory);
         var bread = Icon("bread").siS;

@@ -71,6 +71,8 @@ public class ItemsUseTests
         Assert.Null(slots[1].siS);
         rows[1].slots[1].OnDrop(TestScene.Drop(icon));
         Assert.Equal("Equip a item in the inventory tap first.", Toast());
+        // The rifle's icon is no skill: ignored.
+        slots[1].OnDrop(TestScene.Drop(sc.uiPlayer.usis[0]));
         Assert.Equal(new[] { "dash", "" }, sockets);
     }
 
@@ -228,7 +230,7 @@ public class ItemsUseTests
         typeof(GameUtility).GetMethod("UpdateThings", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tools, null);
         tools.ReplacePawnS0OfUser();
         Assert.NotSame(sc.pawn.s, User.ins.s.pawnSs[0]);
-        Assert.Equal(new[] { "rifle", "tent" }, User.ins.s.pawnSs[0].thingSs.ConvertAll(x => x.path));
+        Assert.Equal(new[] { "rifle", "ammo", "bread", "tent" }, User.ins.s.pawnSs[0].thingSs.ConvertAll(x => x.path));
         User.ins.SaveAllAndSync();
         tools.DeleteAllSaves();
         Assert.False(PlayerPrefs.HasKey("userS"));

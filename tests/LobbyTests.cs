@@ -103,6 +103,13 @@ public class LobbyTests
         Engine.Run(2f);
         Assert.True(UiControl.ins.isUpdateLocalInput);
         Assert.Equal("Rooms 1 / Players 1", rows[1].txt_cnt.text);
+
+        // A portal's rows show too.
+        var portal = SceneBuilder.Add<Portal>("Portal");
+        portal.stages = new List<Stage> { forest };
+        select.ToggleOn(portal);
+        Engine.Step(0.02f);
+        Assert.Single(Object.FindObjectsOfType<UiPortalLi>());
     }
 
     [Fact]
@@ -205,6 +212,7 @@ public class LobbyTests
         clear.ToggleOn("Clear", scene.pawn);
         Assert.Equal(0.15f, SceneControl.ins.r.aSources_bgm[0].volume);
         Assert.True(Get<Transform>(clear, "rankPopupRoot").gameObject.activeSelf);
+        Assert.Equal("Clear", Get<Text>(clear, "txt_mainMsg").text);
         clear.Update_();
         Engine.Run(0.3f);
         Assert.Equal(new[] { "P2", "P0", "P3" }, System.Array.ConvertAll(ranks, Name));
@@ -227,7 +235,8 @@ public class LobbyTests
         var ride = Object.Instantiate(NewRidePrefab());
         ride.pView.ownerId = 11;
         ride.uiMarkCtrl.displayedName = "P0";
-        var clear = NewStageClear(out var ranks, 11);
+        // Owner 99 has left.
+        var clear = NewStageClear(out var ranks, 11, 99);
         clear.Update_();
         Assert.Equal("", Name(ranks[0]));
 

@@ -10,6 +10,7 @@ public static class TestScene
         PlayerPrefs.DeleteAll();
         Input.ResetAll();
         Application.platform = RuntimePlatform.WindowsPlayer;
+        (Screen.width, Screen.height) = (1280, 720);
         JLang.language = JLang.Language.English;
         LockOnMark.lockedOnActor = null;
         PhotonNetwork.SetRoom(null);
