@@ -98,20 +98,20 @@ public class InteractalbeTranslate : Interactable
             if (isOn)
             {
                 if (isMove)
-                    tr.localPosition = Vector3.Lerp(posB, posA, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localPosition = Vector3.Lerp(posB, posA, ACurveManager.ins.easeInOut.Evaluate(t));
                 if (isRotate)
-                    tr.localEulerAngles = Vector3.Lerp(angB, angA, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localEulerAngles = Vector3.Lerp(angB, angA, ACurveManager.ins.easeInOut.Evaluate(t));
                 if (isScale)
-                    tr.localScale = Vector3.Lerp(scaB, scaA, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localScale = Vector3.Lerp(scaB, scaA, ACurveManager.ins.easeInOut.Evaluate(t));
             }
             else
             {
                 if (isMove)
-                    tr.localPosition = Vector3.Lerp(posA, posB, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localPosition = Vector3.Lerp(posA, posB, ACurveManager.ins.easeInOut.Evaluate(t));
                 if (isRotate)
-                    tr.localEulerAngles = Vector3.Lerp(angA, angB, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localEulerAngles = Vector3.Lerp(angA, angB, ACurveManager.ins.easeInOut.Evaluate(t));
                 if (isScale)
-                    tr.localScale = Vector3.Lerp(scaA, scaB, ACurveManager.ins.zzhoo.Evaluate(t));
+                    tr.localScale = Vector3.Lerp(scaA, scaB, ACurveManager.ins.easeInOut.Evaluate(t));
             }
 
             yield return null;

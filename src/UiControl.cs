@@ -264,7 +264,7 @@ public class UiControl : SerializedMonoBehaviour
 		while(t0 < 1)
 		{
 			t0 += Time.deltaTime * durationI;
-			r.cr_buff.SetAlpha(ACurveManager.ins.zoohz.Evaluate(t0) * alphaFactor);
+			r.cr_buff.SetAlpha(ACurveManager.ins.riseAndFall.Evaluate(t0) * alphaFactor);
 			yield return null;
 		}
 
