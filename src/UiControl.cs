@@ -150,8 +150,8 @@ public class UiControl : SerializedMonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs every 0.3 s and casts a 0.1 radius sphere 2 units along the camera's view against layer
-	/// 20 only.
+	/// Runs every 0.3 s and casts a 0.1 radius sphere 2 units along the camera's view against the
+	/// Interactable layer only.
 	/// </summary>
 	protected virtual IEnumerator IEnum_checkInteractable()
 	{
@@ -164,7 +164,7 @@ public class UiControl : SerializedMonoBehaviour
 			}
 			else
 			{
-				if(Physics.SphereCast(camTr.position, 0.1f, camTr.forward, out hit, 2f, 1<<20))
+				if(Physics.SphereCast(camTr.position, 0.1f, camTr.forward, out hit, 2f, 1 << (int)Layer.Interactable))
 				{
 					interactable = hit.collider.GetComponent<Interactable>();
 				}
