@@ -121,7 +121,7 @@ public class UiPlayer : SerializedMonoBehaviour
             var otherItemInfos = other.GetSiSs();
             for (int i = 0; i < otherItemInfos.Count; i++) {
                 var itemInfo = otherItemInfos[i];
-                var usi = Instantiate(r.p_itemSlot).GetComponent<UiSlotItem>();
+                var usi = Instantiate(r.p_itemSlot);
                 // The other party's items always go into slot 2000, which must exist whenever
                 // other is non-null.
                 usi.gameObject.AttachTo(uiSlots[2000].uiSlotItemRoot, Vector2.zero);

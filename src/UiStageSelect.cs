@@ -53,7 +53,7 @@ public class UiStageSelect : MonoBehaviour{
         JMethod.DestroyAndClear(i_uiPortalLis);
 
         for(int i = 0; i < _stages.Count; i++){
-            UiPortalLi uiPortalLi = Instantiate(p_uiPortalLi) as UiPortalLi;
+            UiPortalLi uiPortalLi = Instantiate(p_uiPortalLi);
             JMethod.AttachTo(uiPortalLi.gameObject, root_uiPortalLis, Vector3.zero, Vector3.zero, Vector3.one);
             uiPortalLi.UpdateUi(_stages[i], false);
             i_uiPortalLis.Add(uiPortalLi);
@@ -79,7 +79,7 @@ public class UiStageSelect : MonoBehaviour{
         JMethod.DestroyAndClear(i_uiPortalLis);
 
         for(int i = 0; i < _portal.stages.Count; i++){
-            UiPortalLi uiPortalLi = Instantiate(p_uiPortalLi) as UiPortalLi;
+            UiPortalLi uiPortalLi = Instantiate(p_uiPortalLi);
             JMethod.AttachTo(uiPortalLi.gameObject, root_uiPortalLis, Vector3.zero, Vector3.zero, Vector3.one);
             uiPortalLi.UpdateUi(_portal.stages[i], false);
             i_uiPortalLis.Add(uiPortalLi);

@@ -37,7 +37,7 @@ public class UiStat : MonoBehaviour{
         JMethod.DestroyAndClear(i_uiStatLis);
 
         for(int i = 0; i < stats.Count; i++){
-            GameObject go = Instantiate(p_uiStatLi) as GameObject;
+            GameObject go = Instantiate(p_uiStatLi);
             i_uiStatLis.Add(go);
 
             Transform tr = JMethod.AttachTo(go, uiStatLiRoot, Vector2.zero);
@@ -61,7 +61,7 @@ public class UiStat : MonoBehaviour{
     }
 
     void UpdateUiStatListItem(Pawn pawn, string statName){
-        GameObject go = Instantiate(p_uiStatLi) as GameObject;
+        GameObject go = Instantiate(p_uiStatLi);
         i_uiStatLis.Add(go);
 
         Transform tr = JMethod.AttachTo(go, uiStatLiRoot, Vector2.zero);

@@ -42,7 +42,7 @@ public class UiWaiting : MonoBehaviour{
         // AddToWaitingList uses for the player at that index.
         roots = new Transform[Stage.ins.maxPlayerCnt];
         for(int i = 0; i < Stage.ins.maxPlayerCnt; i++){
-            GameObject inssPlayerLI = Instantiate(playerLIP) as GameObject;
+            GameObject inssPlayerLI = Instantiate(playerLIP);
             inssPlayerLI.SetActive(true);
             roots[i] = JMethod.AttachTo(_ins: inssPlayerLI, _attTo: root_playerLIs, _pos: Vector3.zero, _rot: Vector3.zero, _scale: Vector3.one).Find("root");
             inss_playerLI.Add(inssPlayerLI);
