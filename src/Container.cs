@@ -106,11 +106,9 @@ public class Container : Actor, ITransactable
 
     public bool AddSiS(SlotItemS _siS)
     {
-        var add = false;
-        
         thingSs.Add(_siS);
 
-        return add;
+        return false;
     }
 
     public void GetThingsForAI(ITransactable _to, float _massMax)

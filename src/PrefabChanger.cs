@@ -7,8 +7,6 @@ public class PrefabChanger : MonoBehaviour {
 	[Button(ButtonSizes.Small)]
 	void Change ()
 	{
-		Transform changerTr = GetComponent<Transform>();
-		
 		Transform[] trs = transform.GetComponentsInChildren<Transform> ();
 		for (int i = 0; i < trs.Length; i++)
 		{

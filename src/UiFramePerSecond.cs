@@ -32,7 +32,7 @@ public class UiFramePerSecond : MonoBehaviour
 
 		if(timeleft <= 0.0f)
 		{
-			fps = "" + (accum / frames).ToString("f2");
+			fps = (accum / frames).ToString("f2");
 			lb_fps.text = fps;
 			timeleft = updateInterval;
 			accum = 0.0F;

@@ -73,8 +73,7 @@ public class UiStat : MonoBehaviour{
     /// Always returns 0 as written.
     /// </summary>
     int GetStatVal(Pawn pawn, string statName){
-        int val = 0;
-        return val;
+        return 0;
     }
 
     void SetStatVal(Pawn pawn, string statName, int deltaVal){

@@ -59,8 +59,7 @@ public class WeaponBase : Thing
         {
             p_shot = ((Ammo)ammoS.p).p_shot;
 
-            var _ammoS = GetAmmoOf(_owner);
-            ammoS = _ammoS;
+            ammoS = GetAmmoOf(_owner);
             ammoQuantity = ActorStatic.Get(ammoS.datas, ActorData.Type.Quantity);
         }
         else if(ammo)
