@@ -61,10 +61,10 @@ public class Jui : MonoBehaviour
         OpenPopup(_msg, false, false, _onYes, _onNo);
     }
 
-    public void ShowInputField(string _msg, InputField.ContentType _contentType, int _a, int _b, Action<string> _onConfirm, Action _onCancel)
+    public void ShowInputField(string _msg, InputField.ContentType _contentType, int _characterLimit, int _b, Action<string> _onConfirm, Action _onCancel)
     {
         inputField.contentType = _contentType;
-        inputField.characterLimit = _a;
+        inputField.characterLimit = _characterLimit;
         inputField.text = string.Empty;
         OpenPopup(_msg, true, false, () => _onConfirm(inputField.text), _onCancel);
     }

@@ -205,9 +205,9 @@ public class UiMark : MonoBehaviour
 				{
 					// The mark is placed 30 units along the camera-to-target line, so it stays at
 					// a fixed depth in the canvas.
-					Vector3 v5 = camTr.position + (targetTr.position - camTr.position).normalized * 30f;
+					Vector3 posV3 = camTr.position + (targetTr.position - camTr.position).normalized * 30f;
 
-					tr.localPosition = canvasTr.InverseTransformPoint(v5);
+					tr.localPosition = canvasTr.InverseTransformPoint(posV3);
 					tr_normalMark.gameObject.SetActive(true);
 					tr_dirMark.gameObject.SetActive(false);
 

@@ -92,11 +92,11 @@ public class UiMarkController : MonoBehaviour
 			}
 			// Only allies get a mark here; enemy controllables get none from this call, and
 			// _isShowAlways is ignored for them.
-			bool _isAlwaysShown = type == UiMark.Type.Ally;
+			bool isAlwaysShown = type == UiMark.Type.Ally;
 
-			if(_isAlwaysShown)
+			if(isAlwaysShown)
 			{
-				uiMark = UiMarkManager.ins.AddUiMark(this, type, _isAlwaysShown);
+				uiMark = UiMarkManager.ins.AddUiMark(this, type, isAlwaysShown);
 
 				ctrl.uiMark = uiMark;
 			}

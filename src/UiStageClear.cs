@@ -51,8 +51,8 @@ public class UiStageClear : MonoBehaviour
 
 		// Only the first three records get a podium spot; with fewer records only that many roots
 		// are filled, and with none the loop does nothing.
-		int _count = Mathf.Min(GameManager.ins.records.Count, 3);
-		for(int i=0; i < _count; i++)
+		int count = Mathf.Min(GameManager.ins.records.Count, 3);
+		for(int i=0; i < count; i++)
 		{
 			var ctrl = GameManager.ins.GetExposedCtrls().Find(x => x.pView.ownerId == GameManager.ins.records[i].ownerPId);
 			// A record whose owner has left keeps its place empty.
