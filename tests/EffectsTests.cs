@@ -5,7 +5,7 @@ using ExitGames.Client.GUI;
 using UnityEngine;
 using Xunit;
 
-// Group D: effects and editor tools, driven by the frame loop as Unity would drive them.
+// Effects and editor tools, driven by the frame loop as Unity would drive them.
 public class EffectsTests
 {
     const BindingFlags priv = BindingFlags.Instance | BindingFlags.NonPublic;

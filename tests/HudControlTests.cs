@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// B1-B5: the HUD's control panel, the free-fly camera, ladders, doors and the compass.
+// The HUD's control panel, the free-fly camera, ladders, doors and the compass.
 public class HudControlTests
 {
     // A slot item that keeps what its button handed it.

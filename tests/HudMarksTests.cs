@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Screen marks (B6), pointer timing (B7), options (B8), factions (B9) and the small HUD readouts (B10).
+// Screen marks, pointer timing, options, factions and the small HUD readouts.
 public class HudMarksTests
 {
     static DemoScene s;

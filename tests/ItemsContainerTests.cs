@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// Loot containers (A1-A3) and the transaction rule (A4).
+// Loot containers and the transaction rule.
 public class ItemsContainerTests
 {
     static int Q(SlotItemS _siS) => ActorStatic.GetQuantity(_siS);

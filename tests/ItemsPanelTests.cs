@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using T = UiPlayer.Type;
 
-// The player panel, its drop slots, item icons, the detail panel and the slot rows (jobs A5-A9).
+// The player panel, its drop slots, item icons, the detail panel and the slot rows.
 public class ItemsPanelTests
 {
     static UiPlayer Up => UiPlayer.ins;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C1-C5: stage select, waiting room, stage clear, ads and friends.
+// Stage select, waiting room, stage clear, ads and friends.
 public class LobbyTests
 {
     class Friend : FriendInfo
